@@ -185,6 +185,7 @@ public class LoginButton : MonoBehaviour
         foreach(KeyValuePair<string, string> items in  basicDataDictionary){
             print(items);
         }
+        PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest{ Data = basicDataDictionary }, result => Debug.Log("Basic data saved"), OnFailure);
 
     }
     //錯誤訊息顯示

@@ -448,9 +448,7 @@ public class RefreshButtonScript : MonoBehaviour
     }
     //Start Unlock Command
     private void StartUnlock(){
-        // Gold must be strictly greater than the slot price, so gold equal to the price is
-        // refused.
-        if(gold > slotPrice){
+        if(gold >= slotPrice){
             CloudScriptUnlockRequest();
         } else {
             ShowMessage("Need more gold");

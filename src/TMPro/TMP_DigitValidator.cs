@@ -16,6 +16,7 @@ namespace TMPro
             // caret one position past it.
             if (ch >= '0' && ch <= '9') // Allow numbers 0 and 9.
             {
+                text += ch;
                 pos += 1;
                 return ch;
             }                
