@@ -79,7 +79,7 @@ namespace PlayFab
                 var player = TitleServer.Me();
                 return new GetUserInventoryResult
                 {
-                    Inventory = player.Inventory.Select(item => new ItemInstance { ItemId = item.ItemId, ItemInstanceId = item.ItemInstanceId, RemainingUses = item.RemainingUses }).ToList(),
+                    Inventory = player.Inventory.ToList(),
                     VirtualCurrency = new Dictionary<string, int>(player.VirtualCurrency)
                 };
             });
