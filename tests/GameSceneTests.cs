@@ -5,16 +5,21 @@ public class GameSceneTests
 {
     static float Top(string panel) => GameObject.Find(panel).GetComponent<RectTransform>().offsetMax.y;
 
+    static void AssertShown(string tab)
+    {
+        foreach (string panel in new[] { "Farm", "Equip", "Inventory", "Store" })
+            Assert.Equal(panel == tab ? -138 : 3000, Top(panel + "Panel"));
+    }
+
     [Fact]
     public void Each_tab_shows_its_panel_and_moves_the_others_up()
     {
         Play.Farm();
-        string[] tabs = { "Farm", "Store", "Equip", "Inventory", "Farm" };
-        foreach (string tab in tabs)
+        AssertShown("Farm");
+        foreach (string tab in new[] { "Store", "Equip", "Inventory", "Farm" })
         {
-            if (tab != "Farm" || Top("FarmPanel") == 3000) Play.Do("click " + tab + "BTN");
-            foreach (string panel in new[] { "Farm", "Equip", "Inventory", "Store" })
-                Assert.Equal(panel == tab ? -138 : 3000, Top(panel + "Panel"));
+            Play.Do("click " + tab + "BTN");
+            AssertShown(tab);
         }
     }
 
