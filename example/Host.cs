@@ -130,14 +130,14 @@ public static class Host
     }
 
     /// <summary>The first object of that name in the scene, inactive ones too.</summary>
-    static GameObject Named(string name) => Engine.Objects.First(go => go.name == name);
+    static GameObject Named(string name) => Engine.Objects.FirstOrDefault(go => go.name == name);
 
     /// <summary>Adds the script and sets each of its GameObject fields to the scene's object of the same name.</summary>
     static T Script<T>(GameObject go) where T : MonoBehaviour, new()
     {
         T script = go.AddComponent<T>();
         foreach (var field in typeof(T).GetFields().Where(field => field.FieldType == typeof(GameObject)))
-            field.SetValue(script, Engine.Objects.FirstOrDefault(named => named.name == field.Name));
+            field.SetValue(script, Named(field.Name));
         return script;
     }
 
