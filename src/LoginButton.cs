@@ -50,6 +50,7 @@ public class LoginButton : MonoBehaviour
     void OnLoginSuccess (LoginResult result) {
         MessageTXT.GetComponent<TextMeshProUGUI>().text = "Login Success! ";
         Debug.Log("Login Success!");
+        playfabId = result.PlayFabId;
         SkipToGame();
     }
 
@@ -100,7 +101,7 @@ public class LoginButton : MonoBehaviour
     void OnRegistSuccess(RegisterPlayFabUserResult result){
         Debug.Log("register success");
         MessageTXT.GetComponent<TextMeshProUGUI>().text = "register success";
-        // playfabId is assigned only here. On the plain email-login path it keeps its default.
+        // playfabId is assigned here and, on the plain email-login path, in OnLoginSuccess.
         playfabId = result.PlayFabId;
         LinkCustomID();
         SkipToGame();
@@ -149,12 +150,12 @@ public class LoginButton : MonoBehaviour
         {
             CustomId = costID 
         };
-        // SaveCustomId below runs right after the request is sent, not in OnLinkSuccess. The ID is
-        // stored whatever the link outcome.
-        PlayFabClientAPI.LinkCustomID(request, OnLinkSuccess, OnLinkFailure);
-
-        //自動保存到本地手機
-        SaveCustomId(costID);
+        // The ID is stored only once the link succeeds.
+        PlayFabClientAPI.LinkCustomID(request, result => {
+            //自動保存到本地手機
+            SaveCustomId(costID);
+            OnLinkSuccess(result);
+        }, OnLinkFailure);
     }
 
     void OnLinkSuccess(LinkCustomIDResult result) {

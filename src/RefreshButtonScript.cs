@@ -299,9 +299,9 @@ public class RefreshButtonScript : MonoBehaviour
 
     }
     private string GetCurrentTime(){
-        // Local clock time as whole Unix seconds; the timestamps it is compared with must use the
+        // UTC clock time as whole Unix seconds; the timestamps it is compared with must use the
         // same unit.
-        return System.Convert.ToInt64((System.DateTime.Now - new System.DateTime(1970, 1, 1, 0, 0, 0,0)).TotalSeconds).ToString();
+        return System.Convert.ToInt64((System.DateTime.UtcNow - new System.DateTime(1970, 1, 1, 0, 0, 0,0)).TotalSeconds).ToString();
     }
     //Refresh Slider and TXT in Lands
     private void RefreshPercentageStatus(GameObject Slot, float percent){
@@ -497,19 +497,18 @@ public class RefreshButtonScript : MonoBehaviour
         ShowMessage("Growing!");
     }
     /// <summary>
-    /// Overwrites the current slot, so a reply arriving late updates whichever slot was stored
-    /// last, not necessarily this one.
+    /// Leaves the current slot alone, so a pending plant or harvest reply still updates its own
+    /// slot; the reply to this request updates SlotTemp.
     /// </summary>
     private void CloudScriptReadyRequest(GameObject SlotTemp){
-        currentSlot = SlotTemp;
-        currentSlotName = SlotTemp.name;
+        string slotName = SlotTemp.name;
         PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest(){
-            FunctionName = "ReadyRequest", FunctionParameter = new {slotName = currentSlotName}}, OnReadyRequestSuccess, OnFailure);
+            FunctionName = "ReadyRequest", FunctionParameter = new {slotName = slotName}}, result => OnReadyRequestSuccess(result, slotName), OnFailure);
 
     }
-    private void OnReadyRequestSuccess(ExecuteCloudScriptResult result){
-        slotsStatus[currentSlotName + "Status"] = "3";
-        ShowMessage(currentSlotName + " Ready To harvest");
+    private void OnReadyRequestSuccess(ExecuteCloudScriptResult result, string slotName){
+        slotsStatus[slotName + "Status"] = "3";
+        ShowMessage(slotName + " Ready To harvest");
     }
     private void StartHarvest(){
         CloudScriptHarvestRequest();

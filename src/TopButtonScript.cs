@@ -40,11 +40,13 @@ public class TopButtonScript : MonoBehaviour
     }
 
     private void HideObject(GameObject obj){
-        // Pushes the top edge 3000 units up out of view; the objects stay active.
+        // Pushes the top and bottom edges 3000 units up out of view; the objects stay active.
+        obj.GetComponent<RectTransform>().offsetMin = new Vector2(0, 3000);
         obj.GetComponent<RectTransform>().offsetMax = new Vector2(0, 3000);
     }
     private void ShowObject(GameObject obj){
         // Leaves a 138 unit band at the top, presumably for the tab buttons.
+        obj.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
         obj.GetComponent<RectTransform>().offsetMax = new Vector2(0, -138);
     }
 }

@@ -1,14 +1,20 @@
+using System;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class GameSceneTests
 {
-    static float Top(string panel) => GameObject.Find(panel).GetComponent<RectTransform>().offsetMax.y;
+    static (float, float) Edges(string panel)
+    {
+        var rect = GameObject.Find(panel).GetComponent<RectTransform>();
+        return (rect.offsetMin.y, rect.offsetMax.y);
+    }
 
     static void AssertShown(string tab)
     {
         foreach (string panel in new[] { "Farm", "Equip", "Inventory", "Store" })
-            Assert.Equal(panel == tab ? -138 : 3000, Top(panel + "Panel"));
+            Assert.Equal(panel == tab ? (0, -138) : (3000, 3000), Edges(panel + "Panel"));
     }
 
     [Fact]
@@ -66,14 +72,28 @@ public class GameSceneTests
     [Fact]
     public void A_planted_slot_grows_and_turns_ready_after_the_required_time()
     {
-        Play.Farm();
+        // The device's clock is on Taipei time (UTC+8); the title keeps its times in Unix seconds.
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Asia/Taipei");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            Play.Farm();
 
-        Play.Do("click BuySeedsBTN", "click Slot1", "wait 2.05", "click RefreshBTN");
-        float grown = GameObject.Find("Slot1/Slot1Slider").GetComponent<UnityEngine.UI.Slider>().value;
-        Assert.InRange(grown, 0.2f, 0.8f);
-        Assert.Equal(grown * 100 + "%", Play.Text("Slot1/Slot1ProcessTXT"));
-        Play.Do("wait 4.1", "click RefreshBTN");
-        Assert.Equal(("Slot1 Ready To harvest", "ready", "100%"), (Play.Message, Play.Sprite("Slot1"), Play.Text("Slot1/Slot1ProcessTXT")));
+            Play.Do("click BuySeedsBTN", "click Slot1");
+            SceneManager.LoadScene("GameScene");
+            Play.Do("wait 2.05", "click RefreshBTN");
+            float grown = GameObject.Find("Slot1/Slot1Slider").GetComponent<UnityEngine.UI.Slider>().value;
+            Assert.InRange(grown, 0.2f, 0.8f);
+            Assert.Equal(grown * 100 + "%", Play.Text("Slot1/Slot1ProcessTXT"));
+            Play.Do("wait 4.1", "click RefreshBTN");
+            Assert.Equal(("Slot1 Ready To harvest", "ready", "100%"), (Play.Message, Play.Sprite("Slot1"), Play.Text("Slot1/Slot1ProcessTXT")));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
     }
 
     [Fact]

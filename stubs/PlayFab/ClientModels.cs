@@ -16,7 +16,10 @@ namespace PlayFab.ClientModels
         public string CustomId;
     }
 
-    public class LoginResult { }
+    public class LoginResult
+    {
+        public string PlayFabId;
+    }
 
     public class RegisterPlayFabUserRequest
     {

@@ -25,7 +25,7 @@ namespace PlayFab
                 var player = TitleServer.players.Find(p => p.Email == request.Email) ?? throw TitleServer.Refuse("User not found");
                 if (player.Password != request.Password) throw TitleServer.Refuse("Invalid email address or password");
                 TitleServer.current = player;
-                return new LoginResult();
+                return new LoginResult { PlayFabId = player.PlayFabId };
             });
 
         public static void RegisterPlayFabUser(RegisterPlayFabUserRequest request, Action<RegisterPlayFabUserResult> resultCallback, Action<PlayFabError> errorCallback) =>
@@ -42,7 +42,7 @@ namespace PlayFab
             {
                 if (string.IsNullOrEmpty(request.CustomId)) throw TitleServer.Refuse("Invalid input parameters");
                 TitleServer.current = TitleServer.players.Find(p => p.CustomIds.Contains(request.CustomId)) ?? throw TitleServer.Refuse("User not found");
-                return new LoginResult();
+                return new LoginResult { PlayFabId = TitleServer.current.PlayFabId };
             });
 
         public static void LinkCustomID(LinkCustomIDRequest request, Action<LinkCustomIDResult> resultCallback, Action<PlayFabError> errorCallback) =>

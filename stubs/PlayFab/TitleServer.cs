@@ -110,7 +110,8 @@ namespace PlayFab
             switch (function)
             {
                 case "RefreshUserData":
-                    return "User data refreshed for " + me.PlayFabId;
+                    var player = players.Find(p => p.PlayFabId == (string)args["playfabId"]) ?? throw Refuse("User not found");
+                    return "User data refreshed for " + player.PlayFabId;
                 case "UnlockRequest":
                     Pay(me, "GD", Number("slotPrice"));
                     me.Data[slot + "Status"] = "1";

@@ -104,9 +104,10 @@ namespace UnityEngine
 
     public class RectTransform : Component
     {
+        public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
 
-        public override string ToString() => "offsetMax " + offsetMax;
+        public override string ToString() => "offsetMin " + offsetMin + " offsetMax " + offsetMax;
     }
 
     public class MonoBehaviour : Component
