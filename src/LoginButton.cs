@@ -140,20 +140,20 @@ public class LoginButton : MonoBehaviour
     }
 
     void LinkCustomID(){
-        string costID = EmailTXT.GetComponent<TextMeshProUGUI>().text.Trim();
-        costID =  costID.Substring(0, costID.Length-1);
+        string customId = EmailTXT.GetComponent<TextMeshProUGUI>().text.Trim();
+        customId =  customId.Substring(0, customId.Length-1);
         // The email without its last character gets a new GUID appended. Each registration
         // therefore yields a different ID.
-        costID = costID + System.Guid.NewGuid();
+        customId = customId + System.Guid.NewGuid();
 
         var request = new LinkCustomIDRequest
         {
-            CustomId = costID 
+            CustomId = customId 
         };
         // The ID is stored only once the link succeeds.
         PlayFabClientAPI.LinkCustomID(request, result => {
             //自動保存到本地手機
-            SaveCustomId(costID);
+            SaveCustomId(customId);
             OnLinkSuccess(result);
         }, OnLinkFailure);
     }

@@ -22,11 +22,11 @@ public class QuickLoginButton : MonoBehaviour
     public void Click(){
         // When nothing was saved under "CustomId", PlayerPrefs returns its default and the login
         // is still attempted.
-        string costID = PlayerPrefs.GetString("CustomId");
+        string customId = PlayerPrefs.GetString("CustomId");
         
         var request = new LoginWithCustomIDRequest
         {
-            CustomId = costID
+            CustomId = customId
         };
         PlayFabClientAPI.LoginWithCustomID(request, OnLoginSuccess, OnLoginFailure);
     }
