@@ -471,13 +471,13 @@ public class RefreshButtonScript : MonoBehaviour
     //Start Plant Command 
     private void StartPlant(){
         if(seedNumber >= 1){
-            CloudScritptPlantRequest();
+            CloudScriptPlantRequest();
         } else {
             ShowMessage("Need More Seeds");
         }
         Debug.Log("StartPlant TO DO");
     }
-    private void CloudScritptPlantRequest(){
+    private void CloudScriptPlantRequest(){
         PlayFabClientAPI.ExecuteCloudScript(new ExecuteCloudScriptRequest(){
             FunctionName = "PlantRequest", FunctionParameter = new {slotName = currentSlotName}}, OnPlantRequestSuccess, OnFailure);
     }
