@@ -176,8 +176,8 @@ public class RefreshButtonScript : MonoBehaviour
                 // bonus key.
                 flowerGrowthBonus += Convert.ToInt32(equips[Body.Value]["flowerGrowthBonusEquip"]);
                 flowerPriceBonus += Convert.ToInt32(equips[Body.Value]["flowerPriceBonusEquip"]);
-                GameObject.Find("EquipPanel/StatusBoard/FlowerGrowthBonus/FlowerGrowthBonusTXT").gameObject.GetComponent<TMPro.TextMeshProUGUI>().text =  "+" + flowerGrowthBonus + "%";
-                GameObject.Find("EquipPanel/StatusBoard/FlowerPriceBonus/FlowerPriceBonusTXT").gameObject.GetComponent<TMPro.TextMeshProUGUI>().text = "+" + flowerPriceBonus + "%";
+                GameObject.Find("EquipPanel/StatusBoard/FlowerGrowthBonus/FlowerGrowthBonusTXT").GetComponent<TMPro.TextMeshProUGUI>().text =  "+" + flowerGrowthBonus + "%";
+                GameObject.Find("EquipPanel/StatusBoard/FlowerPriceBonus/FlowerPriceBonusTXT").GetComponent<TMPro.TextMeshProUGUI>().text = "+" + flowerPriceBonus + "%";
             }
         }
         print("flowerPriceBonus" + flowerPriceBonus);
@@ -187,7 +187,6 @@ public class RefreshButtonScript : MonoBehaviour
     private void UpdateLocalItems(){
         // Update Equipments Shop
         foreach(KeyValuePair<string, Dictionary<string, string>> item in equips){
-            string NamePath = "StorePanel/ItemsList/equips/" + item.Key + "/Name";
             GameObject.Find(item.Key + "/Name").GetComponent<TMPro.TextMeshProUGUI>().text = item.Key;
             GameObject.Find(item.Key + "/Price").GetComponent<TMPro.TextMeshProUGUI>().text = item.Value["equipPrice"];
         }
@@ -398,13 +397,13 @@ public class RefreshButtonScript : MonoBehaviour
   private void OnGetTitleDataSuccess(GetTitleDataResult result){
       // A missing key gives a null string, which Convert.ToInt32 turns into 0.
       result.Data.TryGetValue("flowerGrowthBase", out string tempData); flowerGrowthBase = Convert.ToInt32(tempData);
-      result.Data.TryGetValue("flowerPriceBase", out tempData); flowerPriceBase = Convert.ToInt32(tempData);;
-        result.Data.TryGetValue("grassPrice", out tempData); grassPrice = Convert.ToInt32(tempData);;
-        result.Data.TryGetValue("reqTime", out tempData); reqTime = Convert.ToInt32(tempData);;
-        result.Data.TryGetValue("slotPrice", out tempData); slotPrice = Convert.ToInt32(tempData);;
-        result.Data.TryGetValue("grassNumberMax", out tempData); grassNumberMax = Convert.ToInt32(tempData);;
-        result.Data.TryGetValue("grassGrowInterval", out tempData); grassGrowInterval = Convert.ToInt32(tempData);;
-        result.Data.TryGetValue("seedPrice", out tempData); seedPrice = Convert.ToInt32(tempData);;
+      result.Data.TryGetValue("flowerPriceBase", out tempData); flowerPriceBase = Convert.ToInt32(tempData);
+        result.Data.TryGetValue("grassPrice", out tempData); grassPrice = Convert.ToInt32(tempData);
+        result.Data.TryGetValue("reqTime", out tempData); reqTime = Convert.ToInt32(tempData);
+        result.Data.TryGetValue("slotPrice", out tempData); slotPrice = Convert.ToInt32(tempData);
+        result.Data.TryGetValue("grassNumberMax", out tempData); grassNumberMax = Convert.ToInt32(tempData);
+        result.Data.TryGetValue("grassGrowInterval", out tempData); grassGrowInterval = Convert.ToInt32(tempData);
+        result.Data.TryGetValue("seedPrice", out tempData); seedPrice = Convert.ToInt32(tempData);
   }
     //Catch Error
     private void OnFailure(PlayFabError error){
