@@ -45,7 +45,7 @@ public class TopButtonScript : MonoBehaviour
         obj.GetComponent<RectTransform>().offsetMax = new Vector2(0, 3000);
     }
     private void ShowObject(GameObject obj){
-        // Leaves a 138 unit band at the top, presumably for the tab buttons.
+        // Leaves a 138 unit band at the top for the tab buttons.
         obj.GetComponent<RectTransform>().offsetMin = new Vector2(0, 0);
         obj.GetComponent<RectTransform>().offsetMax = new Vector2(0, -138);
     }
